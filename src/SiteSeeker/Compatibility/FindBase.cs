@@ -1,0 +1,9 @@
+using EPiServer;
+using EPiServer.Security;
+
+namespace SiteSeeker.Compatibility
+{
+	public class FindBase : TemplatePage
+	{		
+	}
+}

@@ -1,0 +1,24 @@
+using System;
+using SiteSeeker.Compatibility;
+using EPiServer;
+using SiteSeeker.Model;
+using SiteSeeker.Environment;
+
+
+namespace SiteSeeker.Environment
+{
+	/// <summary>
+	/// Monitors new content and notifies SiteSeeker to index.
+	/// </summary>
+	public class IndexingControl
+	{
+		public static void Notify(object sender, PageEventArgs e)
+		{
+            GlobalSettings settings = new GlobalSettings();
+            settings.Load();
+            SearchEngineFacade seekerClient = new SearchEngineFacade(settings.SeekerWebService, string.Empty);
+            ModuleContext context = new ModuleContext(e.Page);
+			seekerClient.Notify(context.CurrentUrl);			
+		}
+	}
+}
