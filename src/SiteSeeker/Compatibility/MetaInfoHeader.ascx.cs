@@ -8,10 +8,8 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using SiteSeeker.Environment;
 using SiteSeeker.Util;
-using Wrapper.Search;
 using EPiServer;
 using EPiServer.Core;
-using EPiServer.DataAccess;
 using EPiServer.DataAbstraction;
 
 namespace SiteSeeker.Compatibility
@@ -205,7 +203,7 @@ namespace SiteSeeker.Compatibility
         {
             PageReference parentLink = this.CurrentPage.PageLink;
             PageData last = null, parent = null;
-            while (parentLink != PageReference.EmptyReference && parentLink != Page.RootPage)
+            while (parentLink != PageReference.EmptyReference && parentLink != SiteSeeker.Compatibility.Page.RootPage)
             {
                 parent = (last);
                 last = (this.GetPage(parentLink));
@@ -213,7 +211,7 @@ namespace SiteSeeker.Compatibility
                 parentLink = last.ParentLink;
             }
 
-            if (parent != null && parent.ParentLink != Page.RootPage)
+            if (parent != null && parent.ParentLink != SiteSeeker.Compatibility.Page.RootPage)
                 return GetMetaTag(metaName, group != string.Empty ? group + ";" + parent.PageName : parent.PageName);
             else return string.Empty;
         }
@@ -236,7 +234,7 @@ namespace SiteSeeker.Compatibility
 
                     // The parent's name is prefixed only when the parent is neither the root nor a
                     // top-level page and has a name, as "Tools: Hammer".
-                    if (this.CurrentPage.ParentLink != Page.RootPage && parentPage.ParentLink != Page.RootPage && parentPage.PageName != string.Empty)
+                    if (this.CurrentPage.ParentLink != SiteSeeker.Compatibility.Page.RootPage && parentPage.ParentLink != SiteSeeker.Compatibility.Page.RootPage && parentPage.PageName != string.Empty)
                     {
                         parentPath = parentPage.PageName + ": ";
                     }

@@ -1,6 +1,5 @@
 using System;
 using EPiServer.Core;
-using EPiServer.Util;
 using EPiServer.Security;
 using SiteSeeker.Util;
 

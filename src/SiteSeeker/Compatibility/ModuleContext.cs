@@ -2,7 +2,7 @@ using System;
 using SiteSeeker.Compatibility;
 using SiteSeeker.Util;
 
-namespace SiteSeeker.Environment
+namespace SiteSeeker.Compatibility
 {
 	public class ModuleContext
 	{

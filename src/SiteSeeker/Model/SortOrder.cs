@@ -1,0 +1,8 @@
+namespace SiteSeeker.Model
+{
+    public enum SortOrder
+    {
+        Relevance,
+        Date
+    }
+}
