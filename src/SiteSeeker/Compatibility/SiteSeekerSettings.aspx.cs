@@ -28,6 +28,9 @@ namespace SiteSeeker.Compatibility
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
+			btnSave.Text = Lang.Translate("/siteseeker/admin/save");
+			btnCheckConnection.Text = Lang.Translate("/siteseeker/admin/checkconnection");
+			btnSaveConnectionTest.Text = Lang.Translate("/siteseeker/admin/saveandcheck");
 			if (IsPostBack)
 				return;
 

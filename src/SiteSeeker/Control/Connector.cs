@@ -26,6 +26,7 @@ namespace SiteSeeker.Control
         private bool allowPostBack = false;
         private string interfaceIdentifier = string.Empty;
         private bool nonInteractive = false;
+        private int responseID = Guid.NewGuid().GetHashCode() & int.MaxValue;
 
         /// <summary>Raised once, right before the search, so a control can change SearchRequest.</summary>
         public event EventHandler BeforeSearch;
@@ -126,7 +127,7 @@ namespace SiteSeeker.Control
                 return new SearchResponse(request.Query);
             try
             {
-                SearchResponse response = Facade.Search(request, session.SessionID, !NonInteractive, SearchContext);
+                SearchResponse response = Facade.Search(request, SearchContext, session.SessionID, responseID, !NonInteractive);
                 if (Config.CheckPermissions)
                 {
                     IAccessController access = new PageAccessController();
@@ -153,11 +154,12 @@ namespace SiteSeeker.Control
             }
         }
 
-        /// <summary>The click counter's URL for this response and session.</summary>
+        /// <summary>The click counter's URL for this response and session. The connector names
+        /// its response before the search, so this does not search.</summary>
         public UrlBuilder GetHitCounterUrl()
         {
             UrlBuilder url = new UrlBuilder(HitCounterUrl);
-            url.SetParam(ParameterNames.ResponseID, SearchResponse.ResponseID.ToString());
+            url.SetParam(ParameterNames.ResponseID, responseID.ToString());
             url.SetParam(ParameterNames.SessionID, session.ToString());
             return url;
         }

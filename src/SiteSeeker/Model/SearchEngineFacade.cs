@@ -51,13 +51,15 @@ namespace SiteSeeker.Model
             return context;
         }
 
-        public SearchResponse Search(SearchRequest request, string sessionID, bool interactive, SearchContext context)
+        /// <summary>responseID names this response at the server, for the clicks on it.</summary>
+        public SearchResponse Search(SearchRequest request, SearchContext context, string sessionID, int responseID, bool interactive)
         {
             searchRequest q = new searchRequest();
             q.query = request.Query;
             q.queryExtension = request.QueryExtension;
             q.ilang = Compatibility.Lang.CurrentLanguage();
             q.userIdentifier = sessionID;
+            q.responseId = responseID;
             q.userTokens = request.UserTokens;
             q.interfaceIdentifier = interfaceIdentifier;
             q.interactive = interactive;

@@ -71,6 +71,7 @@ namespace SiteSeeker.WebService
         public string userIdentifier;
         public string userTokens;
         public string interfaceIdentifier;
+        public int responseId;
         public bool interactive;
         public int[] categories;
         public int fileFormat;

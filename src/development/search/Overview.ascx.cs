@@ -45,6 +45,22 @@ namespace development.search
             set { showRemoveFilter = value; }
         }
 
+        /// <summary>The search without any filter.</summary>
+        protected string RemoveFilterUrl
+        {
+            get
+            {
+                UrlBuilder url = this.Connector.CurrentUrl;
+                url.RemovePrefixParam(ParameterNames.Categories);
+                url.RemoveParam(ParameterNames.QuickSearchCategory);
+                url.RemovePrefixParam(ParameterNames.FileFormat);
+                url.RemovePrefixParam(ParameterNames.Age);
+                url.RemovePrefixParam(ParameterNames.Language);
+                url.RemovePrefixParam(ParameterNames.BatchNumber);
+                return url.ToString();
+            }
+        }
+
         /// <summary>
         /// Populate the page elements with data
         /// </summary>

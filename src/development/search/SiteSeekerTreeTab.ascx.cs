@@ -20,7 +20,7 @@ namespace development.search
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
-
+			HyperLink1.Text = SiteSeeker.Compatibility.Lang.Translate("/siteseeker/edit/statistics");
 		}
 
 		#region Web Form Designer generated code

@@ -1,0 +1,7 @@
+<%@ Page Language="C#" Inherits="SiteSeeker.Compatibility.FileInformation" %>
+<html>
+<head>
+<%= MetaInfo %>
+</head>
+<body><%= BodyString %></body>
+</html>

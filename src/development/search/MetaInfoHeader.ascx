@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="SiteSeeker.Compatibility.MetaInfoHeader" %>
+<asp:Literal ID="MetaTagGenerator" runat="server" />
