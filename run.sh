@@ -36,7 +36,7 @@ assemble() {
     sed -i "s|@SITEURL@|http://127.0.0.1:$SITE_PORT/|" "$SITE/web/web.config" "$SITE/server/web.config"
     # The module's settings point at the search-server stand-in; its statistics account.
     cat > "$SITE/web/App_Data/PlugInSettings/SiteSeeker.Compatibility.SiteSeekerSettings.xml" <<XML
-<NewDataSet><siteseekersettings><Username>stats</Username><Url>http://127.0.0.1:$SERVER_PORT/SiteSeeker.asmx</Url><Password>stats-secret</Password><CheckPermissions>False</CheckPermissions><CrawlerUsername>crawler</CrawlerUsername><EPiCategories>True</EPiCategories><TopCategories>True</TopCategories><TopCategoriesGroup></TopCategoriesGroup><DynCategories>True</DynCategories><DynCategoriesPropName>Department</DynCategoriesPropName><UrlRewrite>False</UrlRewrite><UrlMatch></UrlMatch><UrlReplace></UrlReplace></siteseekersettings></NewDataSet>
+<NewDataSet><siteseekersettings><Username>stats</Username><Url>http://127.0.0.1:$SERVER_PORT/SiteSeeker.asmx</Url><Password>stats-secret</Password><CheckPermissions>True</CheckPermissions><CrawlerUsername>crawler</CrawlerUsername><EPiCategories>True</EPiCategories><TopCategories>True</TopCategories><TopCategoriesGroup></TopCategoriesGroup><DynCategories>True</DynCategories><DynCategoriesPropName>Department</DynCategoriesPropName><UrlRewrite>False</UrlRewrite><UrlMatch></UrlMatch><UrlReplace></UrlReplace></siteseekersettings></NewDataSet>
 XML
     cat > "$SITE/nginx.conf" <<CONF
 user root;

@@ -17,11 +17,12 @@ namespace EPiServer.Web.Hosting
         public AccessControlList ACL { get; private set; }
     }
 
+    /// <summary>A stored file's summary entries; Title and Subject are two of them.</summary>
     public class UnifiedSummary
     {
         private readonly Hashtable dictionary = new Hashtable();
-        public string Title { get; set; }
-        public string Subject { get; set; }
+        public string Title { get { return dictionary["Title"] as string; } }
+        public string Subject { get { return dictionary["Subject"] as string; } }
         public IDictionary Dictionary { get { return dictionary; } }
     }
 
@@ -29,13 +30,11 @@ namespace EPiServer.Web.Hosting
     {
         private readonly string text;
 
-        public UnifiedFile(string virtualPath, UnifiedDirectory parent, string title, string subject, string text) : base(virtualPath)
+        public UnifiedFile(string virtualPath, UnifiedDirectory parent, string text) : base(virtualPath)
         {
             Parent = parent;
             this.text = text;
             Summary = new UnifiedSummary();
-            Summary.Title = title == string.Empty ? null : title;
-            Summary.Subject = subject == string.Empty ? null : subject;
         }
 
         public UnifiedDirectory Parent { get; private set; }

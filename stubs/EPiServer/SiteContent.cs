@@ -54,7 +54,7 @@ namespace EPiServer
                 Web.Hosting.UnifiedDirectory dir = new Web.Hosting.UnifiedDirectory(folder.GetAttribute("path"), Acl(folder));
                 foreach (XmlElement f in folder.SelectNodes("file"))
                 {
-                    Web.Hosting.UnifiedFile file = new Web.Hosting.UnifiedFile(dir.VirtualPath + f.GetAttribute("name"), dir, f.GetAttribute("title"), f.GetAttribute("subject"), f.SelectSingleNode("text()") == null ? "" : f.SelectSingleNode("text()").Value.Trim());
+                    Web.Hosting.UnifiedFile file = new Web.Hosting.UnifiedFile(dir.VirtualPath + f.GetAttribute("name"), dir, f.SelectSingleNode("text()") == null ? "" : f.SelectSingleNode("text()").Value.Trim());
                     foreach (XmlElement entry in f.SelectNodes("entry"))
                         file.Summary.Dictionary[entry.GetAttribute("key")] = entry.GetAttribute("value");
                     Files[file.VirtualPath] = file;

@@ -58,8 +58,9 @@ namespace SearchServer
                             return text;
                     }
                 }
-                catch (CryptographicException)
+                catch (Exception)
                 {
+                    // Not this key, or not a cipher text at all.
                 }
             }
             return null;

@@ -11,7 +11,7 @@
         <asp:Repeater ID="GroupsRepeater" runat="server" OnItemDataBound="GroupsRepeater_OnItemDataBound">
             <ItemTemplate>
                 <fieldset><legend><%# Eval("NameHtml") %></legend>
-                    <asp:CheckBoxList ID="CategoriesCheckBoxList" runat="server" DataTextField="Name" DataValueField="ID" RepeatLayout="Flow" OnDataBound="CategoriesCheckBoxList_OnDataBound" />
+                    <asp:CheckBoxList ID="CategoriesCheckBoxList" runat="server" ClientIDMode="AutoID" DataTextField="Name" DataValueField="ID" RepeatLayout="Flow" OnDataBound="CategoriesCheckBoxList_OnDataBound" />
                 </fieldset>
             </ItemTemplate>
         </asp:Repeater>

@@ -11,7 +11,7 @@
             <ul>
                 <asp:Repeater runat="server" DataSource='<%# Eval("Filters") %>'>
                     <ItemTemplate>
-                        <li class="<%# Eval("NameCss") %> <%# Eval("SelectedCss") %>"><a href="<%# Eval("ClickUrlHtml") %>"><%# Eval("NameHtml") %></a> (<%# Eval("NHits") %>)</li>
+                        <li class="<%# Eval("NameCss") + " " + Eval("SelectedCss") %>"><a href="<%# Eval("ClickUrlHtml") %>"><%# Eval("NameHtml") %></a> (<%# Eval("NHits") %>)</li>
                     </ItemTemplate>
                 </asp:Repeater>
             </ul>
