@@ -97,8 +97,12 @@ case "${1:-start}" in
     test)
         stop; build; assemble; serve
         trap stop EXIT
-        SITE_URL="http://127.0.0.1:$SITE_PORT/" SERVER_URL="http://127.0.0.1:$SERVER_PORT/" SITE_DIR="$SITE/web" \
-            mono "$XUNIT" tests/SiteSeeker.Tests/bin/Debug/net48/SiteSeeker.Tests.dll -noshadow -parallel none
+        status=0
+        SITE_URL="http://127.0.0.1:$SITE_PORT/" SERVER_URL="http://127.0.0.1:$SERVER_PORT/" \
+            mono "$XUNIT" tests/SiteSeeker.Tests/bin/Debug/net48/SiteSeeker.Tests.dll -noshadow -parallel none | tee "$SITE/tests.log" || status=$?
+        sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' "$SITE/tests.log" |
+            { read -r total errors failed skipped; echo "$((total - errors - failed - skipped)) passed, $((errors + failed)) failed, $skipped skipped"; }
+        exit $status
         ;;
     *) echo "usage: $0 start|stop|test" >&2; exit 2 ;;
 esac

@@ -50,7 +50,8 @@ namespace SearchServer
             });
             matches.Sort(delegate(KeyValuePair<Document, int> a, KeyValuePair<Document, int> b)
             {
-                return request.sortOrder == 1 ? b.Key.Date.CompareTo(a.Key.Date) : b.Value.CompareTo(a.Value);
+                int order = request.sortOrder == 1 ? b.Key.Date.CompareTo(a.Key.Date) : b.Value.CompareTo(a.Value);
+                return order != 0 ? order : index.Documents.IndexOf(a.Key).CompareTo(index.Documents.IndexOf(b.Key));
             });
 
             r.nHits = matches.Count;
@@ -227,7 +228,7 @@ namespace SearchServer
             foreach (KeyValuePair<string, int> w in Index.Current.Words)
                 if (prefix != "" && w.Key.StartsWith(prefix))
                     words.Add(w);
-            words.Sort(delegate(KeyValuePair<string, int> a, KeyValuePair<string, int> b) { return b.Value.CompareTo(a.Value); });
+            words.Sort(delegate(KeyValuePair<string, int> a, KeyValuePair<string, int> b) { return b.Value != a.Value ? b.Value.CompareTo(a.Value) : string.CompareOrdinal(a.Key, b.Key); });
             List<string> suggestions = new List<string>();
             for (int i = 0; i < words.Count && i < 10; i++)
                 suggestions.Add("\"" + HttpUtility.JavaScriptStringEncode(words[i].Key) + "\"");

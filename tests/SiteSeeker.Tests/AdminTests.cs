@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace SiteSeeker.Tests
+{
+    /// <summary>The module's settings page and its edit-mode tree tab.</summary>
+    public class AdminTests
+    {
+        private const string SettingsPage = "/SiteSeeker/SiteSeekerSettings.aspx";
+        private const string Field = "ctl00$MainRegion$";
+
+        private static string Post(Dictionary<string, string> form, string button)
+        {
+            form[Field + button] = "x";
+            Site.Response r = Site.Request(SettingsPage, Site.Admin, form);
+            Assert.Equal(200, r.Status);
+            return r.Html;
+        }
+
+        [Fact]
+        public void SettingsPageIsDeniedToUsersWithoutAdminAccess()
+        {
+            Assert.Equal(401, Site.Request(SettingsPage).Status);
+            Assert.Equal(403, Site.Request(SettingsPage, "visitor:visitor-secret").Status);
+        }
+
+        [Fact]
+        public void SavedSettingsAreKeptAndUsed()
+        {
+            Dictionary<string, string> original = Site.Form(Site.Get(SettingsPage, Site.Admin));
+            Dictionary<string, string> changed = new Dictionary<string, string>(original);
+            changed[Field + "Url"] = "http://127.0.0.1:9/SiteSeeker.asmx";
+            changed[Field + "TopCategoriesGroup"] = "Del";
+            changed.Remove(Field + "EPiCategories");
+            try
+            {
+                Assert.Contains("Inställningarna är sparade.", Post(changed, "btnSave"));
+                Dictionary<string, string> reloaded = Site.Form(Site.Get(SettingsPage, Site.Admin));
+                Assert.Equal("http://127.0.0.1:9/SiteSeeker.asmx", reloaded[Field + "Url"]);
+                Assert.Equal("Del", reloaded[Field + "TopCategoriesGroup"]);
+                Assert.False(reloaded.ContainsKey(Field + "EPiCategories"));
+                Assert.Equal("on", reloaded[Field + "CheckPermissions"]);
+                Assert.Equal(original[Field + "Password"], reloaded[Field + "Password"]);
+                Assert.Contains("id=\"Result_ErrorMessageLabel\"", Site.Search("semester"));
+            }
+            finally
+            {
+                Dictionary<string, string> restore = Site.Form(Site.Get(SettingsPage, Site.Admin));
+                foreach (KeyValuePair<string, string> v in original)
+                    if (!v.Key.StartsWith("__"))
+                        restore[v.Key] = v.Value;
+                Post(restore, "btnSave");
+            }
+            Assert.NotEmpty(Site.HitUrls(Site.Search("semester")));
+        }
+
+        [Fact]
+        public void ConnectionTestTriesTheTypedAddressWithoutSaving()
+        {
+            Dictionary<string, string> form = Site.Form(Site.Get(SettingsPage, Site.Admin));
+            Assert.Contains("Anslutningen till sökservern fungerar.", Post(form, "btnCheckConnection"));
+            form = Site.Form(Site.Get(SettingsPage, Site.Admin));
+            form[Field + "Url"] = "http://127.0.0.1:9/SiteSeeker.asmx";
+            Assert.Contains("Kunde inte ansluta till sökservern:", Post(form, "btnCheckConnection"));
+            Assert.NotEmpty(Site.HitUrls(Site.Search("semester")));
+        }
+
+        [Fact]
+        public void TreeTabLinksToTheStatistics()
+        {
+            string edit = Site.Get("/Edit.aspx", Site.Admin);
+            Assert.Contains("<a href=\"/SiteSeeker/SiteSeekerSettings.aspx\">SiteSeeker</a>", edit);
+            string link = Site.All(edit, "<a id=\"[^\"]*HyperLink1\" href=\"([^\"]+)\" target=\"_blank\">Visa sökstatistik</a>")[0];
+            Assert.Contains("<iframe src=\"", Site.Get("/" + link));
+        }
+    }
+}
