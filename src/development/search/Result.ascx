@@ -28,6 +28,7 @@
         <asp:DataList ID="SortLinkList" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal">
             <ItemTemplate><a href="<%# Server.HtmlEncode((string)Eval("ClickUrl")) %>"><%# Eval("Name") %></a></ItemTemplate>
             <SelectedItemTemplate><strong><%# Eval("Name") %></strong></SelectedItemTemplate>
+            <SeparatorTemplate> | </SeparatorTemplate>
         </asp:DataList>
     </asp:Panel>
     <asp:Repeater ID="SearchResult" runat="server">
@@ -38,7 +39,7 @@
                 <p><%# Eval("DescriptionHtml") %></p>
                 <span class="ess-date"><%# Eval("Date") %></span> <span class="ess-format"><%# Eval("FileFormat") %></span>
                 <asp:PlaceHolder runat="server" Visible='<%# (bool)Eval("ShowCategories") %>'><span class="ess-categories"><%# Eval("Categories") %></span></asp:PlaceHolder>
-                <asp:PlaceHolder runat="server" Visible='<%# (bool)Eval("ShowRank") %>'><span class="ess-rank"><%# Translate("/siteseeker/search/rank") %> <%# Eval("Rank") %></span></asp:PlaceHolder>
+                <asp:PlaceHolder runat="server" Visible='<%# (bool)Eval("ShowRank") %>'><span class="ess-rank"><%# Translate("/siteseeker/search/rank") + " " + Eval("Rank") %></span></asp:PlaceHolder>
                 <a class="ess-cache" href="<%# Eval("CacheUrlHtml") %>"><%# Translate("/siteseeker/search/cachedcopy") %></a>
             </li>
         </ItemTemplate>
