@@ -42,6 +42,10 @@ namespace SiteSeeker.Tests
                 Assert.Equal("on", reloaded[Field + "CheckPermissions"]);
                 Assert.Equal(original[Field + "Password"], reloaded[Field + "Password"]);
                 Assert.Contains("id=\"Result_ErrorMessageLabel\"", Site.Search("semester"));
+                string stats = Site.Get("/SiteSeeker/LoadStats.aspx");
+                Assert.Contains("Statistiken kunde inte visas just nu.", stats);
+                Assert.DoesNotContain("<iframe", stats);
+                Assert.Equal("Ett tillfälligt fel har uppstått. Kunde inte hämta cachad sida.", Site.Get("/SiteSeeker/ShowCache.aspx?url=http%3a%2f%2fexample%2f&q=a"));
             }
             finally
             {
