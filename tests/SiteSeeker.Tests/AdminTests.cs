@@ -24,28 +24,18 @@ namespace SiteSeeker.Tests
             Assert.Equal(403, Site.Request(SettingsPage, "visitor:visitor-secret").Status);
         }
 
-        [Fact]
-        public void SavedSettingsAreKeptAndUsed()
+        /// <summary>Saves the page's fields with the changes, runs the check, then saves the fields as they were.</summary>
+        private static void WithSavedSettings(Dictionary<string, string> changes, string removed, System.Action check)
         {
             Dictionary<string, string> original = Site.Form(Site.Get(SettingsPage, Site.Admin));
             Dictionary<string, string> changed = new Dictionary<string, string>(original);
-            changed[Field + "Url"] = "http://127.0.0.1:9/SiteSeeker.asmx";
-            changed[Field + "TopCategoriesGroup"] = "Del";
-            changed.Remove(Field + "EPiCategories");
+            foreach (KeyValuePair<string, string> c in changes)
+                changed[Field + c.Key] = c.Value;
+            changed.Remove(Field + removed);
             try
             {
                 Assert.Contains("Inställningarna är sparade.", Post(changed, "btnSave"));
-                Dictionary<string, string> reloaded = Site.Form(Site.Get(SettingsPage, Site.Admin));
-                Assert.Equal("http://127.0.0.1:9/SiteSeeker.asmx", reloaded[Field + "Url"]);
-                Assert.Equal("Del", reloaded[Field + "TopCategoriesGroup"]);
-                Assert.False(reloaded.ContainsKey(Field + "EPiCategories"));
-                Assert.Equal("on", reloaded[Field + "CheckPermissions"]);
-                Assert.Equal(original[Field + "Password"], reloaded[Field + "Password"]);
-                Assert.Contains("id=\"Result_ErrorMessageLabel\"", Site.Search("semester"));
-                string stats = Site.Get("/SiteSeeker/LoadStats.aspx");
-                Assert.Contains("Statistiken kunde inte visas just nu.", stats);
-                Assert.DoesNotContain("<iframe", stats);
-                Assert.Equal("Ett tillfälligt fel har uppstått. Kunde inte hämta cachad sida.", Site.Get("/SiteSeeker/ShowCache.aspx?url=http%3a%2f%2fexample%2f&q=a"));
+                check();
             }
             finally
             {
@@ -55,7 +45,38 @@ namespace SiteSeeker.Tests
                         restore[v.Key] = v.Value;
                 Post(restore, "btnSave");
             }
+        }
+
+        [Fact]
+        public void SavedSettingsAreKeptAndUsed()
+        {
+            string password = Site.Form(Site.Get(SettingsPage, Site.Admin))[Field + "Password"];
+            WithSavedSettings(new Dictionary<string, string> { { "Url", "http://127.0.0.1:9/SiteSeeker.asmx" }, { "TopCategoriesGroup", "Del" } }, "EPiCategories", () =>
+            {
+                Dictionary<string, string> reloaded = Site.Form(Site.Get(SettingsPage, Site.Admin));
+                Assert.Equal("http://127.0.0.1:9/SiteSeeker.asmx", reloaded[Field + "Url"]);
+                Assert.Equal("Del", reloaded[Field + "TopCategoriesGroup"]);
+                Assert.False(reloaded.ContainsKey(Field + "EPiCategories"));
+                Assert.Equal("on", reloaded[Field + "CheckPermissions"]);
+                Assert.Equal(password, reloaded[Field + "Password"]);
+                Assert.Contains("id=\"Result_ErrorMessageLabel\"", Site.Search("semester"));
+                string stats = Site.Get("/SiteSeeker/LoadStats.aspx");
+                Assert.Contains("Statistiken kunde inte visas just nu.", stats);
+                Assert.DoesNotContain("<iframe", stats);
+                Assert.Equal("Ett tillfälligt fel har uppstått. Kunde inte hämta cachad sida.", Site.Get("/SiteSeeker/ShowCache.aspx?url=http%3a%2f%2fexample%2f&q=a"));
+            });
             Assert.NotEmpty(Site.HitUrls(Site.Search("semester")));
+        }
+
+        [Fact]
+        public void StatisticsRefuseAWrongPassword()
+        {
+            WithSavedSettings(new Dictionary<string, string> { { "Password", "wrong" } }, "", () =>
+            {
+                string frame = Site.All(Site.Get("/SiteSeeker/LoadStats.aspx"), "<iframe src=\"([^\"]+)\"")[0];
+                Assert.Equal(403, Site.Request(frame).Status);
+            });
+            Assert.Contains("<h1>Statistik</h1>", Site.Statistics());
         }
 
         [Fact]
