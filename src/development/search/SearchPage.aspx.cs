@@ -11,7 +11,7 @@ namespace development.search
 	/// </summary>
 	public class SearchPage : SiteSeeker.Compatibility.FindBase
 	{
-		protected Form Form;
+		protected new Form Form;
 		protected Connector Connector;
 
 		protected override void OnInit(EventArgs e)
