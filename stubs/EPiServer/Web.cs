@@ -16,7 +16,7 @@ namespace EPiServer
     public class UrlBuilder
     {
         public UrlBuilder(string url) { Uri = new Uri(url, UriKind.RelativeOrAbsolute); }
-        public Uri Uri { get; set; }
+        public Uri Uri { get; private set; }
         public string Path { get { return Uri.IsAbsoluteUri ? Uri.AbsolutePath : Uri.OriginalString.Split('?')[0]; } }
     }
 

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Services;
@@ -70,7 +69,6 @@ namespace SearchServer
                 h.fileFormat = d.Format;
                 h.language = d.Language;
                 h.rank = matches[i].Value;
-                h.size = Encoding.UTF8.GetByteCount(d.Text);
                 h.date = d.Date;
                 h.categories = d.Categories;
                 hits.Add(h);
@@ -139,14 +137,6 @@ namespace SearchServer
             r.fileFormats = index.FileFormats.ToArray();
             r.ages = index.Ages.ToArray();
             r.languages = index.Languages.ToArray();
-            r.from = DateTime.MaxValue;
-            r.to = DateTime.MinValue;
-            r.allDocsHaveDates = true;
-            foreach (Document d in index.Documents)
-            {
-                r.from = d.Date < r.from ? d.Date : r.from;
-                r.to = d.Date > r.to ? d.Date : r.to;
-            }
             return r;
         }
 

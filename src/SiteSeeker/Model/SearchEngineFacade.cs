@@ -29,8 +29,6 @@ namespace SiteSeeker.Model
 
             SearchContext context = new SearchContext();
             context.IndexName = r.indexName;
-            context.Timestamp = DateTime.Now;
-            context.DateTimeInfo = new DateTimeInfo(r.from, r.to, r.allDocsHaveDates);
             foreach (filter g in r.groups)
                 context.Groups.Add(new CategoryGroup(g.id, g.name));
             foreach (filter c in r.categories)
@@ -90,7 +88,6 @@ namespace SiteSeeker.Model
                 hit.FileFormat = context.FileFormats[h.fileFormat] ?? FileFormat.Empty;
                 hit.Language = context.Languages[h.language] ?? Language.Empty;
                 hit.Rank = h.rank;
-                hit.FileSize = h.size;
                 hit.ModificationDate = h.date;
                 foreach (int id in h.categories)
                     hit.Categories.Add(context.Categories[id]);

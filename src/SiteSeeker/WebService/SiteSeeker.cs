@@ -100,7 +100,6 @@ namespace SiteSeeker.WebService
         public int fileFormat;
         public int language;
         public int rank;
-        public int size;
         public DateTime date;
         public int[] categories;
     }
@@ -159,9 +158,6 @@ namespace SiteSeeker.WebService
     public class searchContextResponse
     {
         public string indexName;
-        public DateTime from;
-        public DateTime to;
-        public bool allDocsHaveDates;
         public filter[] categories;
         public filter[] groups;
         public filter[] fileFormats;
