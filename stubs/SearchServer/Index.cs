@@ -14,10 +14,30 @@ namespace SearchServer
     public class Document
     {
         public string Url, Id, Title, Text, Mime;
+        /// <summary>The names that may read the document (quoted, like EPi.ACL), or empty for anyone.</summary>
+        public string Acl;
         public int Language, Format;
         public int[] Categories;
         public DateTime Date;
         public byte[] Image;
+
+        /// <summary>Whether a request with these user tokens (none when permissions are not
+        /// checked) may see the document: the ACL is empty or names one of the tokens.</summary>
+        public bool Readable(string userTokens)
+        {
+            if (string.IsNullOrEmpty(userTokens) || Acl == "")
+                return true;
+            List<string> tokens = Names(userTokens);
+            return Names(Acl).Exists(delegate(string name) { return tokens.Contains(name); });
+        }
+
+        private static List<string> Names(string quoted)
+        {
+            List<string> names = new List<string>();
+            foreach (Match m in Regex.Matches(quoted.ToLower(), "'([^']+)'"))
+                names.Add(m.Groups[1].Value);
+            return names;
+        }
     }
 
     /// <summary>A query split into words, quoted phrases and a related: address.</summary>
@@ -116,6 +136,7 @@ namespace SearchServer
                 item.Categories = Array.ConvertAll(d.GetAttribute("categories").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries), int.Parse);
                 item.Date = DateTime.Today.AddDays(-int.Parse(d.GetAttribute("daysOld")));
                 item.Mime = d.GetAttribute("mime");
+                item.Acl = d.GetAttribute("acl");
                 if (d.HasAttribute("image"))
                     item.Image = Convert.FromBase64String(d.GetAttribute("image"));
                 Documents.Add(item);
@@ -150,8 +171,9 @@ namespace SearchServer
         }
 
         /// <summary>The documents that hold every word and phrase of the query and, for related:,
-        /// share a category with that address; with the number of matches as rank.</summary>
-        public List<KeyValuePair<Document, int>> Match(Query query, bool stemming)
+        /// share a category with that address, among those the user tokens may read; with the
+        /// number of matches as rank.</summary>
+        public List<KeyValuePair<Document, int>> Match(Query query, bool stemming, string userTokens)
         {
             List<KeyValuePair<Document, int>> matches = new List<KeyValuePair<Document, int>>();
             Document related = query.Related == null ? null : Find(query.Related);
@@ -159,7 +181,7 @@ namespace SearchServer
                 return matches;
             foreach (Document d in Documents)
             {
-                if (related != null && (d == related || !Array.Exists(d.Categories, delegate(int c) { return Array.IndexOf(related.Categories, c) >= 0; })))
+                if (!d.Readable(userTokens) || related != null && (d == related || !Array.Exists(d.Categories, delegate(int c) { return Array.IndexOf(related.Categories, c) >= 0; })))
                     continue;
                 string text = d.Title + " " + d.Text;
                 int rank = related != null ? 1 : 0;

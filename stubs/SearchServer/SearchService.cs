@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Services;
@@ -28,7 +29,7 @@ namespace SearchServer
         {
             Index index = Index.Current;
             Query query = new Query(request.query + " " + request.queryExtension);
-            List<KeyValuePair<Document, int>> matches = index.Match(query, request.stemming);
+            List<KeyValuePair<Document, int>> matches = index.Match(query, request.stemming, request.userTokens);
             filter age = index.Ages.Find(delegate(filter a) { return a.id == request.age; });
 
             searchResponse r = new searchResponse();
@@ -148,7 +149,7 @@ namespace SearchServer
         {
             CachedPageResponse r = new CachedPageResponse();
             Document d = Index.Current.Find(request.url);
-            if (d == null)
+            if (d == null || !d.Readable(request.userTokens))
             {
                 r.message = "Sidan " + HttpUtility.HtmlEncode(request.url) + " finns inte i indexet.";
                 return r;
@@ -166,9 +167,7 @@ namespace SearchServer
             Query query = new Query(request.query);
             r.query = request.query;
             Regex pattern = query.Pattern(true);
-            string body = "<h1>" + HttpUtility.HtmlEncode(d.Title) + "</h1>\n<p>" + HttpUtility.HtmlEncode(d.Text) + "</p>";
-            if (pattern != null)
-                body = pattern.Replace(body, delegate(Match m) { return "<a name=\"kwic" + r.nmarks++ + "\" class=\"kwic\">" + m.Value + "</a>"; });
+            string body = "<h1>" + Mark(d.Title, pattern, r) + "</h1>\n<p>" + Mark(d.Text, pattern, r) + "</p>";
             if (query.Words.Contains("*") && query.Words.Count == 1 && query.Phrases.Count == 0)
                 r.type = "NO_TERMS_TO_MARK";
             else if (r.nmarks == 0 && pattern != null && pattern.IsMatch(d.Url))
@@ -177,6 +176,21 @@ namespace SearchServer
                 r.type = query.Phrases.Count == 0 ? "WORD" : query.Words.Count == 0 ? "PHRASE" : "WORD&PHRASE";
             r.page = "<html><head><meta charset=\"utf-8\" /><title>" + HttpUtility.HtmlEncode(d.Title) + "</title>\n{KWIC-HEAD}\n</head><body>\n{KWIC-BODY}\n" + body + "\n</body></html>";
             return r;
+        }
+
+        /// <summary>The text, HTML-encoded, with each match of the pattern marked and counted.</summary>
+        private static string Mark(string text, Regex pattern, CachedPageResponse r)
+        {
+            StringBuilder html = new StringBuilder();
+            int at = 0;
+            if (pattern != null)
+                foreach (Match m in pattern.Matches(text))
+                {
+                    html.Append(HttpUtility.HtmlEncode(text.Substring(at, m.Index - at)));
+                    html.Append("<a name=\"kwic" + r.nmarks++ + "\" class=\"kwic\">" + HttpUtility.HtmlEncode(m.Value) + "</a>");
+                    at = m.Index + m.Length;
+                }
+            return html.Append(HttpUtility.HtmlEncode(text.Substring(at))).ToString();
         }
 
         [WebMethod]

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Web;
 using Xunit;
 
 namespace SiteSeeker.Tests
@@ -75,7 +76,7 @@ namespace SiteSeeker.Tests
         {
             string first = Site.Get(SearchPage + "&q=personal&nh=2");
             List<string> pages = Site.All(first, "<a href=\"([^\"]+)\" class=\"[^\"]*\">\\d+</a>");
-            Assert.Equal(4, pages.Count);
+            Assert.Equal(3, pages.Count);
             Assert.Empty(Site.All(first, "(Föregående)"));
             string second = Site.Get(pages[1]);
             Assert.Equal(2, Site.HitUrls(second).Count);
@@ -102,16 +103,21 @@ namespace SiteSeeker.Tests
             string removed = Site.Get(Site.All(filtered, "id=\"Overview_RemoveFilterLink\" href=\"([^\"]+)\"")[0]);
             Assert.Equal(Site.HitUrls(html), Site.HitUrls(removed));
             Assert.Contains("Personal</a> (2)", html);
-            Assert.Contains("Senaste veckan</a> (2)", html);
+            Assert.Contains("Senaste veckan</a> (1)", html);
         }
 
         [Fact]
         public void PageOnlyAdministratorsMayReadIsLeftOutForOthers()
         {
             string payroll = Site.Url + "/Templates/Page.aspx?id=9";
-            Assert.DoesNotContain(payroll, Site.HitUrls(Site.Search("lönelista")));
+            string anonymous = Site.Search("lönelista");
+            Assert.DoesNotContain(payroll, Site.HitUrls(anonymous));
+            Assert.Contains("gav <strong>0</strong> träffar", anonymous);
             Assert.DoesNotContain(payroll, Site.HitUrls(Site.Search("lönelista", "visitor:visitor-secret")));
             Assert.Contains(payroll, Site.HitUrls(Site.Search("lönelista", Site.Admin)));
+            string cache = "/SiteSeeker/ShowCache.aspx?q=intern&url=" + HttpUtility.UrlEncode(payroll);
+            Assert.Equal("Sidan " + payroll + " finns inte i indexet.", Site.Get(cache));
+            Assert.Contains("lönelista för personal", HttpUtility.HtmlDecode(Site.Get(cache, Site.Admin)));
             Assert.Contains("usertokens='administrators', 'everyone', 'admin'", Site.Statistics());
         }
     }

@@ -52,8 +52,8 @@ namespace SiteSeeker.Tests
         [Fact]
         public void CachedCopyDescribesOneMatchPhrasesAndNoMatch()
         {
-            string one = Site.Get("/SiteSeeker/ShowCache.aspx?url=" + Semester + "&q=ledighet");
-            Assert.Contains("<strong>1</strong> ord som matchar <strong>ledighet</strong> finns <a href=", one);
+            string one = Site.Get("/SiteSeeker/ShowCache.aspx?url=" + Semester + "&q=ans%c3%b6ker");
+            Assert.Contains("<strong>1</strong> ord som matchar <strong>ans&#246;ker</strong> finns <a href=", one);
             string phrase = Site.Get("/SiteSeeker/ShowCache.aspx?url=" + Semester + "&q=%22god+tid%22");
             Assert.Contains("<strong>1</strong> fras som matchar", phrase);
             string both = Site.Get("/SiteSeeker/ShowCache.aspx?url=" + Semester + "&q=%22god+tid%22+ledighet");
