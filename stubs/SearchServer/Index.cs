@@ -181,7 +181,9 @@ namespace SearchServer
                 return matches;
             foreach (Document d in Documents)
             {
-                if (!d.Readable(userTokens) || related != null && (d == related || !Array.Exists(d.Categories, delegate(int c) { return Array.IndexOf(related.Categories, c) >= 0; })))
+                if (!d.Readable(userTokens))
+                    continue;
+                if (related != null && (d == related || !Array.Exists(d.Categories, delegate(int c) { return Array.IndexOf(related.Categories, c) >= 0; })))
                     continue;
                 string text = d.Title + " " + d.Text;
                 int rank = related != null ? 1 : 0;
