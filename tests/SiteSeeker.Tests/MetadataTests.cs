@@ -24,6 +24,8 @@ namespace SiteSeeker.Tests
             Assert.Equal(new[] { "Ämnen; Nyheter", "Ämnen; Personal", "Om oss" }, Meta(html, "EPi.Category"));
             Assert.Equal(new[] { "Personal: Regler för semester" }, Meta(html, "SiteSeeker.bestbets.title"));
             Assert.Equal(new[] { "semester, ledighet" }, Meta(html, "SiteSeeker.bestbets.keywords"));
+            Assert.Equal(new[] { "Så ansöker du om semester & ledighet." }, Meta(html, "EPi.Description"));
+            Assert.Equal(Meta(html, "EPi.Description"), Meta(html, "SiteSeeker.bestbets.description"));
             Assert.Equal(new[] { "'everyone'" }, Meta(html, "EPi.ACL"));
             Assert.Equal(new[] { "editor" }, Meta(html, "EPi.Author"));
             Assert.Empty(Meta(Site.Get("/Templates/Page.aspx?id=7", "visitor:visitor-secret"), "EPi.ACL"));

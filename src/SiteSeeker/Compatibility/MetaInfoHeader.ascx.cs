@@ -68,14 +68,13 @@ namespace SiteSeeker.Compatibility
             StringBuilder metaTags = new StringBuilder();
 
             metaTags.Append(GetMetaTag("EPi.Title", GetTitleString()));
-            // MainIntro takes precedence: HTML is stripped, the text is encoded, then capped at
-            // 255 characters as 252 plus "...". MetaDescription is used as it stands only when
-            // MainIntro is empty.
+            // MainIntro takes precedence: HTML is stripped, then the text is capped at 255
+            // characters as 252 plus "..."; GetMetaTag encodes it. MetaDescription is used as it
+            // stands only when MainIntro is empty.
             string PropertyValue = GetPropertyString("MainIntro", CurrentPage);
             if (PropertyValue.Length > 0)
             {
                 PropertyValue = SiteSeeker.Util.UrlBuilder.RemoveHtmlTags(PropertyValue);
-                PropertyValue = SiteSeeker.Util.UrlBuilder.HtmlEncode(PropertyValue);
                 if (PropertyValue.Length > 255)
                     PropertyValue = PropertyValue.Substring(0, 252) + "...";
             }
