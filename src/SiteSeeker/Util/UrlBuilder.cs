@@ -74,7 +74,7 @@ namespace SiteSeeker.Util
         public void SetParam(string name, string value, bool isLast)
         {
             this.SetParam(name, value);
-            this.lastParam = name;
+            if (isLast) this.lastParam = name;
         }
 
         public void SetLastParamName(string name)
