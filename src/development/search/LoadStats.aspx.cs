@@ -139,7 +139,7 @@ namespace development.search
             string clearText =  "siteseeker&charset=UTF-8" +
                                 "&username=" + UrlBuilder.UrlEncode(config.Username) +
                                 "&password=" + UrlBuilder.UrlEncode(config.Password) +
-                                "&timestamp=" + UrlBuilder.UrlEncode(DateTime.Now.ToString("u"));
+                                "&timestamp=" + UrlBuilder.UrlEncode(DateTime.UtcNow.ToString("u"));
 
             // Convert the clear text into an array.
             ASCIIEncoding ASCIIConverter = new ASCIIEncoding();
