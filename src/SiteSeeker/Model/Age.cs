@@ -10,7 +10,7 @@ namespace SiteSeeker.Model
 
         private DateTimeRange dateTimeRange;
 
-        public static new Age Empty = new Age(0, string.Empty, "[FILTER MISSING IN CONTEXT]", 0, new DateTimeRange(System.DateTime.MinValue, System.DateTime.MaxValue));
+        public static new Age Empty = new Age(anyID, string.Empty, "[FILTER MISSING IN CONTEXT]", 0, new DateTimeRange(System.DateTime.MinValue, System.DateTime.MaxValue));
 
         public override int AnyID
         {

@@ -17,7 +17,7 @@ namespace SiteSeeker.Model
         /// The base constructor gets an empty key, so Key is "any" for the any-category and empty
         /// for all others.
         /// </summary>
-        public static new Category Empty = new Category(126, "[FILTER MISSING IN CONTEXT]", 0, CategoryGroup.Empty);
+        public static new Category Empty = new Category(anyID, "[FILTER MISSING IN CONTEXT]", 0, CategoryGroup.Empty);
 
         public override int AnyID
         {

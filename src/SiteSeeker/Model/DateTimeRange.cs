@@ -23,10 +23,9 @@ namespace SiteSeeker.Model
         {
             this.to = to;
             this.from = from;
-            // There are 10,000,000 ticks per second. Days are cut off, so 36 hours gives 1. A
-            // range that runs backwards gives a negative count. MinValue to MaxValue still fits in
-            // an int.
-            long diffInSeconds = (to.Ticks - from.Ticks) / 10000000;
+            // Days are cut off, so 36 hours gives 1. A range that runs backwards gives a negative
+            // count. MinValue to MaxValue still fits in an int.
+            long diffInSeconds = (to.Ticks - from.Ticks) / TimeSpan.TicksPerSecond;
             this.nDays = (int)(diffInSeconds / 3600 / 24);
         }
 

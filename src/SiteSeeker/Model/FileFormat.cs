@@ -9,7 +9,7 @@ namespace SiteSeeker.Model
         /// ID 0 is "any"; Empty shares it.
         /// </summary>
         private const int anyID = 0;
-        public static new FileFormat Empty = new FileFormat(0, string.Empty, "[FILTER MISSING IN CONTEXT]", 0, false);
+        public static new FileFormat Empty = new FileFormat(anyID, string.Empty, "[FILTER MISSING IN CONTEXT]", 0, false);
 
         public const int ImageID = 20;
 

@@ -10,7 +10,7 @@ namespace SiteSeeker.Model
         /// "any".
         /// </summary>
         private const int anyID = -2;
-        public static new Language Empty = new Language(-2, string.Empty, "[FILTER MISSING IN CONTEXT]", 0);
+        public static new Language Empty = new Language(anyID, string.Empty, "[FILTER MISSING IN CONTEXT]", 0);
 
         public override int AnyID
         {
