@@ -89,7 +89,6 @@ namespace SiteSeeker.Compatibility
 				}
 
 				Environment.GlobalSettings global = new Environment.GlobalSettings();
-				global.Load();
 				// ACL tags are written only when checking is on and the request user is the
 				// crawler user (compared ignoring case, with '/' read as '\'), or when no crawler
 				// user is set. The same list goes out under both names.

@@ -126,8 +126,6 @@ namespace SiteSeeker.Compatibility
             // categories
 
             GlobalSettings settings = new GlobalSettings();
-            // Settings are loaded again on every page load.
-            settings.Load();
             // The ACL tag needs permission checks turned on, and either no crawler user set or a
             // match with the current user. Slashes become backslashes and case is ignored, so
             // "corp/crawler" matches "CORP\crawler".

@@ -22,7 +22,6 @@ namespace SiteSeeker.Environment
 		public static void Notify(object sender, PageEventArgs e)
 		{
             GlobalSettings settings = new GlobalSettings();
-            settings.Load();
             SearchEngineFacade seekerClient = new SearchEngineFacade(settings.SeekerWebService, string.Empty);
             ModuleContext context = new ModuleContext(e.Page);
 			seekerClient.Notify(context.CurrentUrl);			

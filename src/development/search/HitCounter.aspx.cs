@@ -78,7 +78,6 @@ namespace development.search
                 if (config == null)
                 {
                     config = new GlobalSettings();
-                    config.Load();
                 }
                 return config;
             }

@@ -79,7 +79,6 @@ namespace development.search
             try
             {
                 GlobalSettings settings = new GlobalSettings();
-                settings.Load();
                 remoteUrl = settings.Url;
             }
             catch

@@ -54,7 +54,6 @@ namespace development.search
                     fCacheRequest.hitNr = ParameterConv.GetInt(Request["hitnr"]);
                 }
                 SiteSeeker.Environment.GlobalSettings gs = new SiteSeeker.Environment.GlobalSettings();
-                gs.Load();
                 if (gs.CheckPermissions)
                     fCacheRequest.userTokens = SiteSeeker.Compatibility.Security.GetRoleList();
 
