@@ -95,7 +95,7 @@ namespace SiteSeeker.Tests
         {
             string edit = Site.Get("/Edit.aspx", Site.Admin);
             Assert.Contains("<a href=\"/SiteSeeker/SiteSeekerSettings.aspx\">SiteSeeker</a>", edit);
-            string link = Site.All(edit, "<a id=\"[^\"]*HyperLink1\" href=\"([^\"]+)\" target=\"_blank\">Visa sökstatistik</a>")[0];
+            string link = Site.All(edit, "<a id=\"[^\"]*StatisticsLink\" href=\"([^\"]+)\" target=\"_blank\">Visa sökstatistik</a>")[0];
             Assert.Contains("<iframe src=\"", Site.Get("/" + link));
         }
     }

@@ -71,23 +71,23 @@ namespace SiteSeeker.Compatibility
             // MainIntro takes precedence: HTML is stripped, then the text is capped at 255
             // characters as 252 plus "..."; GetMetaTag encodes it. MetaDescription is used as it
             // stands only when MainIntro is empty.
-            string PropertyValue = GetPropertyString("MainIntro", CurrentPage);
-            if (PropertyValue.Length > 0)
+            string description = GetPropertyString("MainIntro", CurrentPage);
+            if (description.Length > 0)
             {
-                PropertyValue = SiteSeeker.Util.UrlBuilder.RemoveHtmlTags(PropertyValue);
-                if (PropertyValue.Length > 255)
-                    PropertyValue = PropertyValue.Substring(0, 252) + "...";
+                description = SiteSeeker.Util.UrlBuilder.RemoveHtmlTags(description);
+                if (description.Length > 255)
+                    description = description.Substring(0, 252) + "...";
             }
             else if (GetPropertyString("MetaDescription", CurrentPage).Length > 0)
             {
-                PropertyValue = GetPropertyString("MetaDescription", CurrentPage);
+                description = GetPropertyString("MetaDescription", CurrentPage);
             }
 
             // No description means no EPi.Description tag. The best-bet description below reuses
             // this value, so this step must come first.
-            if (PropertyValue.Length > 0)
+            if (description.Length > 0)
             {
-                metaTags.Append(GetMetaTag("EPi.Description", PropertyValue));
+                metaTags.Append(GetMetaTag("EPi.Description", description));
             }
 
             // The false flag is never read; GetMetaTag always encodes the value.
@@ -117,7 +117,7 @@ namespace SiteSeeker.Compatibility
             if (GetPropertyString("BestBet", CurrentPage) != "" && CurrentPage.LanguageBranch.ToLower() == System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName.ToLower())
             {
                 metaTags.Append(GetMetaTag("SiteSeeker.bestbets.title", GetTitleString(), false));
-                metaTags.Append(GetMetaTag("SiteSeeker.bestbets.description", PropertyValue, false));
+                metaTags.Append(GetMetaTag("SiteSeeker.bestbets.description", description, false));
                 metaTags.Append(GetMetaTag("SiteSeeker.bestbets.keywords", GetPropertyString("MetaKeywords", CurrentPage), false));
             }
             

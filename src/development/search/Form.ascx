@@ -1,6 +1,6 @@
 <%@ Control Language="C#" Inherits="development.search.Form" %>
 <div class="ess-form">
-    <asp:Label ID="Label1" runat="server" AssociatedControlID="SearchQuery" Text='<%# Translate("/siteseeker/search/searchlabel") %>' />
+    <asp:Label ID="SearchLabel" runat="server" AssociatedControlID="SearchQuery" Text='<%# Translate("/siteseeker/search/searchlabel") %>' />
     <asp:TextBox ID="SearchQuery" runat="server" CssClass="ess-query" />
     <asp:Button ID="SearchButton" runat="server" CssClass="ess-button" OnClick="SearchButton_Click" Text='<%# Translate("/siteseeker/search/searchbutton") %>' />
     <asp:HyperLink ID="HelpLink" runat="server" NavigateUrl='<%# HelpLinkUrl %>' Visible='<%# ShowHelpLink %>' Text='<%# Translate("/siteseeker/search/help") %>' />

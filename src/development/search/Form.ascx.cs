@@ -18,7 +18,7 @@ namespace development.search
     /// </summary>
     public class Form : EssUserControlBase
     {
-        protected System.Web.UI.WebControls.Label Label1;
+        protected System.Web.UI.WebControls.Label SearchLabel;
 
         protected System.Web.UI.WebControls.TextBox SearchQuery;
         protected System.Web.UI.WebControls.HyperLink HelpLink;

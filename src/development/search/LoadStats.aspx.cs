@@ -49,7 +49,7 @@ namespace development.search
             {
                 try
                 {
-                    StatUrl = access.infoUrl + "?epa=" + getCredentials();
+                    StatUrl = access.infoUrl + "?epa=" + GetCredentials();
                 }
                 catch (Exception ex)
                 {
@@ -112,13 +112,13 @@ namespace development.search
         }
         #endregion
 
-        private string getCredentials()
+        private string GetCredentials()
         {
             // Convert the user-session key into a byte array
             string userSessionKey = access.sessionKey;
             MD5 md5 = MD5.Create();
-            int numCharsParsed;
-            byte[] md5KeyAsArray = HexEncoding.GetBytes(userSessionKey, out numCharsParsed);
+            int discarded;
+            byte[] md5KeyAsArray = HexEncoding.GetBytes(userSessionKey, out discarded);
 
             // The IV is the first 8 bytes of MD5(usersessionkey)
             byte[] md5Key = md5.ComputeHash(md5KeyAsArray);

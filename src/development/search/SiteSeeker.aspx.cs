@@ -41,27 +41,27 @@ namespace development.search
                     ilang = "sv";
                 }
 
-                SiteSeeker.WebService.getCachedPageRequest3 fCacheRequest = new SiteSeeker.WebService.getCachedPageRequest3();
-                fCacheRequest.ilang = ilang;
-                fCacheRequest.url = url;
-                fCacheRequest.version = 4;
-                fCacheRequest.query = query;
+                SiteSeeker.WebService.getCachedPageRequest3 cacheRequest = new SiteSeeker.WebService.getCachedPageRequest3();
+                cacheRequest.ilang = ilang;
+                cacheRequest.url = url;
+                cacheRequest.version = 4;
+                cacheRequest.query = query;
 
                 if (Request["uaid"] != null && Request["resid"] != null && Request["hitnr"] != null)
                 {
-                    fCacheRequest.userIdentifier = SiteSeeker.Util.Session.GetSessionID(Request["uaid"]);
-                    fCacheRequest.responseId = ParameterConv.GetInt(Request["resid"]);
-                    fCacheRequest.hitNr = ParameterConv.GetInt(Request["hitnr"]);
+                    cacheRequest.userIdentifier = SiteSeeker.Util.Session.GetSessionID(Request["uaid"]);
+                    cacheRequest.responseId = ParameterConv.GetInt(Request["resid"]);
+                    cacheRequest.hitNr = ParameterConv.GetInt(Request["hitnr"]);
                 }
-                SiteSeeker.Environment.GlobalSettings gs = new SiteSeeker.Environment.GlobalSettings();
-                if (gs.CheckPermissions)
-                    fCacheRequest.userTokens = SiteSeeker.Compatibility.Security.GetRoleList();
+                SiteSeeker.Environment.GlobalSettings settings = new SiteSeeker.Environment.GlobalSettings();
+                if (settings.CheckPermissions)
+                    cacheRequest.userTokens = SiteSeeker.Compatibility.Security.GetRoleList();
 
                 SiteSeeker.WebService.CachedPageResponse r;
 
                 try
                 {
-                    r = Seeker.getCachedPage(fCacheRequest);
+                    r = Seeker.getCachedPage(cacheRequest);
                 }
                 catch
                 {
@@ -258,8 +258,8 @@ namespace development.search
 			{
                 if( _seeker == null )
                 {
-                    SiteSeeker.Environment.GlobalSettings env = new SiteSeeker.Environment.GlobalSettings();
-					_seeker = env.SeekerWebService;
+                    SiteSeeker.Environment.GlobalSettings settings = new SiteSeeker.Environment.GlobalSettings();
+					_seeker = settings.SeekerWebService;
 				}
 
 				return _seeker;

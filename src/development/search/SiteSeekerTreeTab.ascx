@@ -1,2 +1,2 @@
 <%@ Control Language="C#" Inherits="development.search.SiteSeekerTreeTab" %>
-<asp:HyperLink ID="HyperLink1" runat="server" NavigateUrl="~/SiteSeeker/LoadStats.aspx" Target="_blank" />
+<asp:HyperLink ID="StatisticsLink" runat="server" NavigateUrl="~/SiteSeeker/LoadStats.aspx" Target="_blank" />

@@ -16,11 +16,11 @@ namespace development.search
 	)]
 	public class SiteSeekerTreeTab : System.Web.UI.UserControl
 	{
-        protected System.Web.UI.WebControls.HyperLink HyperLink1;
+        protected System.Web.UI.WebControls.HyperLink StatisticsLink;
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
-			HyperLink1.Text = SiteSeeker.Compatibility.Lang.Translate("/siteseeker/edit/statistics");
+			StatisticsLink.Text = SiteSeeker.Compatibility.Lang.Translate("/siteseeker/edit/statistics");
 		}
 
 		#region Web Form Designer generated code
