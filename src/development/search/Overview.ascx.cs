@@ -77,13 +77,13 @@ namespace development.search
             if (this.visibleFilterGroups == String.Empty)
             {
                 if (this.Connector.ModuleContext.ShowLanguageOverview)
-                    this.visibleFilterGroups += "LANGUAGES,";
+                    this.visibleFilterGroups += Languages + ",";
                 if (this.Connector.ModuleContext.ShowFileFormatOverview)
-                    this.visibleFilterGroups += "FILEFORMATS,";
+                    this.visibleFilterGroups += FileFormats + ",";
                 if (this.Connector.ModuleContext.ShowAgeOverview)
-                    this.visibleFilterGroups += "AGES,";
+                    this.visibleFilterGroups += Ages + ",";
                 if (this.Connector.ModuleContext.ShowCategoryOverview)
-                    this.visibleFilterGroups += "CATEGORYGROUPS,";
+                    this.visibleFilterGroups += CategoryGroups + ",";
                 this.visibleFilterGroups = this.visibleFilterGroups.TrimEnd(',');
             }
 
