@@ -202,8 +202,8 @@ namespace SiteSeeker.Compatibility
             PageData last = null, parent = null;
             while (parentLink != PageReference.EmptyReference && parentLink != SiteSeeker.Compatibility.Page.RootPage)
             {
-                parent = (last);
-                last = (this.GetPage(parentLink));
+                parent = last;
+                last = this.GetPage(parentLink);
                 if (parent == null) parent = last;
                 parentLink = last.ParentLink;
             }

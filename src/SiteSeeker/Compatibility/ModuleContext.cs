@@ -12,8 +12,7 @@ namespace SiteSeeker.Compatibility
 
 		public ModuleContext(object searchPage)
         {			
-			if (searchPage != null) page = searchPage as EPiServer.Core.PageData;
-            return;
+			page = searchPage as EPiServer.Core.PageData;
 		}
 
         public ModuleContext(EPiServer.Core.PageData searchPage)
@@ -164,7 +163,7 @@ namespace SiteSeeker.Compatibility
 		{
 			get 
 			{
-                if (page != null && page.Property["essWholeSite"] != null) return StringUtil.Capitalize((page.Property["essWholeSite"]).ToString());
+                if (page != null && page.Property["essWholeSite"] != null) return StringUtil.Capitalize(page.Property["essWholeSite"].ToString());
 				return string.Empty;
 			}
 		}
@@ -173,7 +172,7 @@ namespace SiteSeeker.Compatibility
 		{
 			get 
 			{
-                if (page != null && page.Property["essQueryExtension"] != null) return (page.Property["essQueryExtension"]).ToString();
+                if (page != null && page.Property["essQueryExtension"] != null) return page.Property["essQueryExtension"].ToString();
 				return string.Empty;
 			}
 		}

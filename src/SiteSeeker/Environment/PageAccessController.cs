@@ -12,7 +12,7 @@ namespace SiteSeeker.Environment
 {
 	/// <summary>
 	/// Contains method to determine access to a EPiServer page or shared file (hosted files).
-	/// Implementes the SiteSeeker IAccessController interface.
+	/// Implements the SiteSeeker IAccessController interface.
 	/// </summary>
 	public class PageAccessController : IAccessController
 	{	
@@ -58,7 +58,7 @@ namespace SiteSeeker.Environment
 			if (documentID == null) return PageReference.EmptyReference;
 
 			String id = documentID.Trim();
-			//str has to be castable to an integer
+			//id has to be castable to an integer
 			if (id == string.Empty) return PageReference.EmptyReference;
 			else if (id.IndexOf(".") == -1)
 			{

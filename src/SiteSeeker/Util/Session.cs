@@ -61,7 +61,7 @@ namespace SiteSeeker.Util
             byte[] input = enc.GetBytes(this.time.ToString() + this.host);
             md.ComputeHash(input);
 
-            return (HexEncoding.ToString(md.Hash));
+            return HexEncoding.ToString(md.Hash);
         }
 
         private string Parse(string sessionStr)

@@ -55,8 +55,6 @@ namespace SiteSeeker.Util
                     {
                         this.SetParam(key, nvc[key]);
                     }
-
-                    this.baseUrl = value.Substring(0, value.IndexOf('?'));
                 }
                 else
                     this.baseUrl = value;

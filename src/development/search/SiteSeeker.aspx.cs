@@ -88,7 +88,7 @@ namespace development.search
 
                 Response.AddHeader("Content-Type", "text/html");
 
-			    baseUrl = UrlBuilder.HtmlEncode(Request.RawUrl.ToString());
+			    baseUrl = UrlBuilder.HtmlEncode(Request.RawUrl);
 
                 docUrl = UrlBuilder.HtmlEncode(url);
 
